@@ -12,8 +12,8 @@ public class Enemy : MonoBehaviour
     public float detectionDistance = 0.5f;
     private PlayerMovement playerMovement;
     /// <summary>
-    /// Shared across all instances and never reset here, so a reloaded scene keeps counting from
-    /// the previous value.
+    /// Shared across all instances: one is added in Awake and taken away in OnDestroy, so it counts
+    /// the enemies alive, whether they die or go with their scene.
     /// </summary>
     public static int enemy1Count;
 
@@ -38,11 +38,17 @@ public class Enemy : MonoBehaviour
     {
         RaycastHit2D hitDown = Physics2D.Raycast(transform.position, Vector2.down, detectionDistance, obstacleLayer);
 
-        // Any obstacle below reverses direction, and this repeats every frame while the ray still
-        // touches it.
+        // Checked before the velocity is set, so the frame that turns already moves back; with
+        // 10 units the enemy turns once it is 10 away from its start height.
+        if (Mathf.Abs(transform.position.y - originalY) >= patrolDistance)
+        {
+            movingUp = !movingUp;
+        }
+
+        // An obstacle below sends the enemy up, however long the ray still touches it.
         if (hitDown.collider != null)
         {
-            movingUp = !movingUp; 
+            movingUp = true;
         }
 
         if (movingUp)
@@ -55,13 +61,6 @@ public class Enemy : MonoBehaviour
             rb.velocity = new Vector2(rb.velocity.x, -moveSpeed);
             spriteRenderer.flipX = true;
         }
-
-        // Checked after the velocity is set, so the reversal takes effect on the next frame; with
-        // 10 units the enemy turns once it is 10 away from its start height.
-        if (Mathf.Abs(transform.position.y - originalY) >= patrolDistance)
-        {
-            movingUp = !movingUp;
-        }
     }
 
     public void Die()
@@ -72,9 +71,13 @@ public class Enemy : MonoBehaviour
         {
             playerMovement.DecreaseEnemy1Count(); 
         }
-        // The count is decremented after DecreaseEnemy1Count runs, so that check sees the value
-        // before this death.
-        enemy1Count--;
+        // The count is decremented in OnDestroy, after DecreaseEnemy1Count runs, so that check
+        // sees the value before this death.
         Destroy(gameObject);
+    }
+
+    void OnDestroy()
+    {
+        enemy1Count--;
     }
 }

@@ -77,8 +77,7 @@ public class Enemy2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Nothing guards against a second call, so two triggers in the same frame decrement the count
-    /// twice.
+    /// Nothing guards against a second call, but the count is decremented once, in OnDestroy.
     /// </summary>
     public void Die()
     {
@@ -88,7 +87,6 @@ public class Enemy2 : MonoBehaviour
         {
             playerMovement.DecreaseEnemy2Count(); 
         }
-        enemy2Count--;
 
         if (anim != null)
         {
@@ -102,5 +100,10 @@ public class Enemy2 : MonoBehaviour
         rb.gravityScale = 0;
         spriteRenderer.enabled = false;
         Destroy(gameObject, 0.1f);
+    }
+
+    void OnDestroy()
+    {
+        enemy2Count--;
     }
 }

@@ -118,6 +118,20 @@ public class JobTests
     }
 
     [Fact]
+    public void EnemyLeavesTheGroundUpAndTurnsBackAtPatrolDistance()
+    {
+        Engine.Load("Level 1");
+        Enemy enemy = Find<Enemy>();
+        Play("wait 10");
+        Assert.Equal(2, enemy.GetComponent<Rigidbody2D>().velocity.y);
+        Assert.True(enemy.transform.position.y > -3.9);
+        Play("wait 50");
+        Assert.Equal(-2, enemy.GetComponent<Rigidbody2D>().velocity.y);
+        Assert.True(enemy.GetComponent<SpriteRenderer>().flipX);
+        Assert.InRange(enemy.transform.position.y, -3, -2);
+    }
+
+    [Fact]
     public void Enemy2WalksAtItsHeightAndTurnsAtAWall()
     {
         Engine.Load("Level 1");
@@ -156,6 +170,14 @@ public class JobTests
         Play("hold D 40");
         Assert.Equal("Level 1", Engine.scene);
         Play("hold A 40;hold Space 150;hold D 60");
+        Assert.Equal("GameOver", Engine.scene);
+    }
+
+    [Fact]
+    public void ExitOpensAfterARestartOnceTheNewEnemiesAreDead()
+    {
+        Engine.Load("Level 1");
+        Play("wait 400;click Restart;hold A 1;hold Space 150;hold D 60");
         Assert.Equal("GameOver", Engine.scene);
     }
 
