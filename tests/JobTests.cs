@@ -118,6 +118,15 @@ public class JobTests
     }
 
     [Fact]
+    public void Enemy2TaggedEnemy2DiesOfABubbleItself()
+    {
+        Engine.Load("Level 1");
+        Find<Enemy2>().gameObject.tag = "Enemy2";
+        Play("hold A 1;hold Space 150");
+        Assert.Equal(1, Count("Enemy2 is dying!"));
+    }
+
+    [Fact]
     public void EnemyLeavesTheGroundUpAndTurnsBackAtPatrolDistance()
     {
         Engine.Load("Level 1");
