@@ -32,7 +32,10 @@ public class Collider2D : Component
     internal Vector2 Min => new Vector2(transform.position.x - Extent.x, transform.position.y - Extent.y);
     internal Vector2 Max => new Vector2(transform.position.x + Extent.x, transform.position.y + Extent.y);
 
-    internal bool Touches(Collider2D other, float margin = 0.01f) =>
+    /// <summary>Boxes closer than this touch, so a body resting on a floor stays in contact.</summary>
+    internal const float margin = 0.01f;
+
+    internal bool Touches(Collider2D other) =>
         Min.x <= other.Max.x + margin && other.Min.x <= Max.x + margin && Min.y <= other.Max.y + margin && other.Min.y <= Max.y + margin;
 }
 
@@ -89,7 +92,7 @@ public static class Physics2D
                 continue;
             foreach (Collider2D floor in colliders.Where(floor => !floor.isTrigger && floor.GetComponent<Rigidbody2D>() == null))
             {
-                if (own.Touches(floor) && bottom >= floor.Max.y - 0.01f)
+                if (own.Touches(floor) && bottom >= floor.Max.y - Collider2D.margin)
                 {
                     body.transform.position.y += floor.Max.y - own.Min.y;
                     body.velocity.y = 0;
