@@ -93,12 +93,13 @@ public class Enemy2 : MonoBehaviour
             anim.SetTrigger("Die");
         }
 
-        // Made kinematic and hidden right away so the enemy stops interacting during the 0.1 s
-        // before destruction.
+        // Made kinematic, hidden and its collider turned off right away so the enemy stops
+        // interacting during the 0.1 s before destruction.
         rb.velocity = Vector2.zero;
         rb.isKinematic = true;
         rb.gravityScale = 0;
         spriteRenderer.enabled = false;
+        enemyCollider.enabled = false;
         Destroy(gameObject, 0.1f);
     }
 

@@ -115,6 +115,11 @@ public class JobTests
         // With no enemy left, a bubble reaches the left wall in about 1.75 s and goes there.
         Play("hold Space 1;wait 90");
         Assert.Empty(Engine.Live().OfType<Bubble>());
+        // Shot just before it reaches the player, the dying Enemy2 no longer touches the player.
+        Engine.Load("Level 1");
+        Play("hold A 1;wait 315;hold Space 1;wait 20");
+        Assert.Equal(2, Count("Enemy2 is dying!"));
+        Assert.Equal(0, Count("Player is dead!"));
     }
 
     [Fact]
